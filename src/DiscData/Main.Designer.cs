@@ -552,7 +552,7 @@ namespace DiscData {
             dInfoArray = ISODir.GetDirectories();
             for (int i = 0; i < dInfoArray.Length; i++) {
                 if (dInfoArray[i].Name.ToUpper() != "DATA" && !Common.JukeboxLib.VerifyDVDFolder(dInfoArray[i].FullName)) {
-                    strPage += IndexPageFolder(dInfoArray[i].FullName, dvdDir);
+                    strPage += IndexPageFolder(dInfoArray[i].FullName, raiz);
                 }
             }
             return strPage;
