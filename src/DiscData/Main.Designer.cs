@@ -254,7 +254,7 @@ namespace DiscData {
         #endregion
 
         public void DownloadDiscPicture(string strFileName, string strImagePicture) {
-            string strURLImagesRepository = "http://static.netmovies.com.br/imagens/imagemDvds/";
+            string strURLImagesRepository = System.Configuration.ConfigurationManager.AppSettings["URLImagesRepository"];
             WebClient wc = new WebClient();
             wc.DownloadFile(strURLImagesRepository + strFileName, Common.JukeboxLib.getDataPath() + strImagePicture + ".jpg");
         }
