@@ -256,7 +256,7 @@ namespace DiscData {
         public void DownloadDiscPicture(string strFileName, string strImagePicture) {
             string strURLImagesRepository = System.Configuration.ConfigurationManager.AppSettings["URLImagesRepository"];
             WebClient wc = new WebClient();
-            wc.DownloadFile(strURLImagesRepository + strFileName, Common.JukeboxLib.getDataPath() + strImagePicture + ".jpg");
+            wc.DownloadFile(strURLImagesRepository + strFileName, Common.JukeboxLib.getDataPath() + strImagePicture + ".JPG");
         }
 
         public XmlDocument ImportDiscData(string strURL, string strImage, string strExtension) {
@@ -285,7 +285,7 @@ namespace DiscData {
             int start;
             int end;
             start = Results.IndexOf("imagemDvds/");
-            if (start >= 0) {
+            if (start >= 0 && Results.IndexOf(".jpg", start) >= 0) {
                 start += 11;
                 end = Results.IndexOf(".jpg", start) + 3;
                 string strFileName = Results.Substring(start, end - start + 1);
@@ -307,12 +307,16 @@ namespace DiscData {
             }
 
             // get movie country and year
+            string strCountryYear = "-";
             start = Results.IndexOf("<div class=\"TituP\">");
-            start = Results.IndexOf("<span>", start);
-            end = Results.IndexOf("</span>", start);
-            start += 6;
-            end--;
-            string strCountryYear = Results.Substring(start, end - start + 1).Replace(Environment.NewLine, "").Trim();
+            if (start >= 0)
+                start = Results.IndexOf("<span>", start);
+            if (start >= 0) {
+                end = Results.IndexOf("</span>", start);
+                start += 6;
+                end--;
+                strCountryYear = Results.Substring(start, end - start + 1).Replace(Environment.NewLine, "").Trim();
+            }
             while (strCountryYear.IndexOf("  ") >= 0) {
                 strCountryYear = strCountryYear.Replace("  ", " ");
             }
@@ -341,9 +345,12 @@ namespace DiscData {
 
             // get movie genres
             start = Results.IndexOf("<strong>Gêneros:</strong>");
-            int pageRangeGenre = Results.IndexOf("</div>", start);
-            start = Results.IndexOf("<a", start);
-            if (start < pageRangeGenre) {
+            int pageRangeGenre = -1;
+            if (start >= 0) {
+                pageRangeGenre = Results.IndexOf("</div>", start);
+                start = Results.IndexOf("<a", start);
+            }
+            if (start >= 0 && start < pageRangeGenre) {
                 start = Results.IndexOf("\">", start);
                 end = Results.IndexOf("</a>", start);
                 start += 2;
@@ -356,19 +363,23 @@ namespace DiscData {
 
             // get synopsis
             start = Results.IndexOf("<div class=\"sinopR\">");
-            end = Results.IndexOf("<a", start);
-            start += 20;
-            end--;
-            string strSynopsis = Results.Substring(start, end - start + 1).Replace(Environment.NewLine, "").Replace("<!--Box Temporadas-->", "").Trim();
-            movieData.DocumentElement.SelectSingleNode("synopsis").InnerText = strSynopsis;
+            if (start >= 0) {
+                end = Results.IndexOf("<a", start);
+                start += 20;
+                end--;
+                string strSynopsis = Results.Substring(start, end - start + 1).Replace(Environment.NewLine, "").Replace("<!--Box Temporadas-->", "").Trim();
+                movieData.DocumentElement.SelectSingleNode("synopsis").InnerText = strSynopsis;
+            }
  
             // get runtime
             start = Results.IndexOf("<strong>Duração do Filme:</strong>");
-            end = Results.IndexOf("</div>", start);
-            start += 35;
-            end--;
-            string strRuntime = Results.Substring(start, end - start + 1).Replace(Environment.NewLine, "").Trim();
-            movieData.DocumentElement.SelectSingleNode("runtime").InnerText = strRuntime;
+            if (start >= 0) {
+                end = Results.IndexOf("</div>", start);
+                start += 34;
+                end--;
+                string strRuntime = Results.Substring(start, end - start + 1).Replace(Environment.NewLine, "").Trim();
+                movieData.DocumentElement.SelectSingleNode("runtime").InnerText = strRuntime;
+            }
 
             // get director names
             start = Results.IndexOf("<div class=\"tit\">Diretor</div>");

@@ -146,7 +146,7 @@ namespace DiscData.Tests {
                 Assert.NotEqual("", film["dateadded"].InnerText);
             }
             string data = Path.Combine(dir, "DATA");
-            Assert.Equal(File.ReadAllBytes(Path.Combine(netMovies.Folder, "imagens/imagemDvds/hancock.jpg")), File.ReadAllBytes(Path.Combine(data, "HANCOCK.jpg")));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(netMovies.Folder, "imagens/imagemDvds/hancock.jpg")), File.ReadAllBytes(Path.Combine(data, "HANCOCK.JPG")));
             Assert.Contains("<image src='HANCOCK.JPG'>Hancock</td>", File.ReadAllText(Path.Combine(data, "index.htm")));
         }
 
@@ -168,9 +168,18 @@ namespace DiscData.Tests {
                 Assert.Equal("The Lost Film", film["originalname"].InnerText);
                 Assert.Equal("", film["picture"].InnerText);
                 Assert.Equal("", film["director"].InnerText);
+                Assert.Equal("80 min", film["runtime"].InnerText);
                 foreach (string node in new string[] { "country", "year", "genres", "cast", "parentalcontrol", "rating" })
                     Assert.Equal("Informação não disponível", film[node].InnerText);
-                Assert.False(File.Exists(Path.Combine(dir, "DATA", "PERDIDO.jpg")));
+                Assert.False(File.Exists(Path.Combine(dir, "DATA", "PERDIDO.JPG")));
+
+                // Página sem país e ano, gêneros, sinopse nem duração, com capa que não é .jpg.
+                film = Import(form, netMovies.URL + "filmes/sem-ficha.html", "SEMFICHA", "rdbISO").DocumentElement;
+                foreach (string node in new string[] { "picture", "synopsis", "runtime" })
+                    Assert.Equal("", film[node].InnerText);
+                foreach (string node in new string[] { "country", "year", "genres" })
+                    Assert.Equal("Informação não disponível", film[node].InnerText);
+                Assert.Equal("Informação não disponível", Import(form, netMovies.URL + "filmes/generos-sem-link.html", "SEMLINK", "rdbISO").DocumentElement["genres"].InnerText);
 
                 Assert.Equal("PERDIDO", Import(form, url, "PERDIDO", "rdbFolder").DocumentElement["image"].InnerText);
                 Assert.False(txtOther.Enabled);
