@@ -274,8 +274,6 @@ namespace DiscData {
                   (HttpWebResponse) req.GetResponse();
 
             // get the stream associated with the response
-            resp.GetResponseStream();
-
             StreamReader sr = new StreamReader(resp.GetResponseStream());
             string Results = sr.ReadToEnd();
             sr.Close();
